@@ -150,7 +150,6 @@ public class Destination : MonoBehaviour
             CancelInvoke("CountDistanceToDestination");
             StartCoroutine(TimeCountOfDestination());
         }
-        timer.text = "" + time + "s";
     }
     IEnumerator TimeCountOfDestination()
     {

@@ -47,6 +47,8 @@ public class DestinationTests
         var car = drop.Car.GetComponent<Rigidbody>();
         Time.Step(20);
         Assert.Equal("1", drop.lostPassenger.text);
+        Assert.Equal("0", drop.timer.text);
+        Assert.True(drop.YouWastedMyTime.gameObject.activeSelf);
         Assert.True(car.isKinematic);
         Time.Step(3.5f);
         Assert.False(car.isKinematic);
