@@ -23,7 +23,6 @@ public static class Program
         point.position = new Vector3(distance, 0, 0);
 
         var zone = new GameObject("Drop zone") { activeSelf = false };
-        zone.transform.position = point.position;
         var drop = zone.AddComponent<Destination>();
         drop.destination = point;
         drop.slider = Add<Slider>("Slider", false);

@@ -61,13 +61,13 @@ public class Destination : MonoBehaviour
     }
     void OnTriggerStay(Collider C)
     {
-        if (slider.value < 1)
+        if (C.tag == "Player" && slider.value < 1)
         {
             slider.value += 0.01f;
         }
          // Relies on the slider's maximum being 1. The slider clamps the value there, so the exact
          // comparison is reached.
-         if (slider.value == 1)
+         if (C.tag == "Player" && slider.value == 1)
         {
             //passenger walking
                 Passenger.SetActive(true);

@@ -1,4 +1,4 @@
-// Engine stand-in, not the engine: only what src/Destination.cs and the example call.
+// Engine stand-in: only what src/Destination.cs and the example call.
 global using Vector3 = System.Numerics.Vector3;
 using System;
 using System.Collections;

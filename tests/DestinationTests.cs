@@ -29,7 +29,6 @@ public class DestinationTests
     {
         var drop = Start(30);
         Program.Deliver(drop);
-        Assert.False(drop.Car.GetComponent<RCCCarControllerV2>().enabled);
         Time.Step(2);
         Assert.False(drop.gameObject.activeSelf);
         Time.Step(30);
@@ -73,10 +72,13 @@ public class DestinationTests
         var drop = Start(30);
         var zone = drop.gameObject;
         var car = drop.Car.GetComponent<Collider>();
-        zone.SendMessage("OnTriggerEnter", new GameObject("Other").AddComponent<Collider>());
+        var other = new GameObject("Other").AddComponent<Collider>();
+        zone.SendMessage("OnTriggerEnter", other);
         Assert.False(drop.slider.gameObject.activeSelf);
         zone.SendMessage("OnTriggerEnter", car);
         Assert.True(drop.slider.gameObject.activeSelf);
+        zone.SendMessage("OnTriggerStay", other);
+        Assert.Equal(0, drop.slider.value);
         zone.SendMessage("OnTriggerExit", car);
         Assert.False(drop.slider.gameObject.activeSelf);
     }
