@@ -1,4 +1,4 @@
-// Stand-ins for the minimap asset's marker, the car-controller asset and the ad network; not the real ones.
+// Stand-ins for the minimap asset's marker, the car-controller asset and the ad network.
 using System;
 using UnityEngine;
 
