@@ -158,7 +158,7 @@ public class Destination : MonoBehaviour
 
         PassengerLostAudio.GetComponent<AudioSource>().Play();
         // The text must hold an integer, or Int32.Parse throws.
-        lostPassenger.text = (Int32.Parse(lostPassenger.text.ToString()) + 1) + "";
+        lostPassenger.text = (Int32.Parse(lostPassenger.text) + 1) + "";
         Passenger.SetActive(true);
         YouWastedMyTime.gameObject.SetActive(true);
         // Freezes the car while the messages show. It is released at the end of this coroutine.
