@@ -18,7 +18,7 @@ public class Destination : MonoBehaviour
     public Image YouWastedMyTime, Thankyou , FailedToDrop;
     public GameObject PassengerLostAudio, Stars;
 
-    bool check = true;
+    bool timeNotSet = true;
 
     // Start is called before the first frame update
     void Start()
@@ -37,9 +37,9 @@ public class Destination : MonoBehaviour
     }
     void GetPassengerAndDestination()
     {
-        // Resetting check makes the first tick set the time limit from the distance at that
+        // Resetting timeNotSet makes the first tick set the time limit from the distance at that
         // moment.
-        time = 0; check = true;
+        time = 0; timeNotSet = true;
         //Get Passenger from Player
         Passenger = Car.transform.GetChild(Car.transform.childCount - 1).gameObject;
         //show Minimap Destination
@@ -132,10 +132,10 @@ public class Destination : MonoBehaviour
     {
         DistanceToDestination = (int)Vector3.Distance(Car.transform.position, destination.transform.position);
         distanceText.text = DistanceToDestination+"m";
-        if (check == true)
+        if (timeNotSet == true)
         {
             setTime(DistanceToDestination);
-            check = false;
+            timeNotSet = false;
         }
 
         // For a distance under 50 the first tick sets 20 and shows 19. Time reaches -1 on the 21st
