@@ -148,10 +148,10 @@ public class Destination : MonoBehaviour
         if (time < 0)
         {
             CancelInvoke("CountDistanceToDestination");
-            StartCoroutine(TimeCountOfDestination());
+            StartCoroutine(LosePassenger());
         }
     }
-    IEnumerator TimeCountOfDestination()
+    IEnumerator LosePassenger()
     {
         //Fixed when time=0s while car speed is 0 than no text update 
         timer.text = "0";
